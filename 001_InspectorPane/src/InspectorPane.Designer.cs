@@ -198,7 +198,7 @@ namespace InspectorPane
             this.tableLayoutPanelBottom.BackColor = System.Drawing.Color.White;
             this.tableLayoutPanelBottom.ColumnCount = 1;
             this.tableLayoutPanelBottom.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.tableLayoutPanelBottom.Controls.Add(this.treeContent, 0, 0);
+            this.tableLayoutPanelBottom.Controls.Add(this.treeContent, 0, 1);
             this.tableLayoutPanelBottom.Controls.Add(this.panel1, 0, 0);
             this.tableLayoutPanelBottom.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanelBottom.Location = new System.Drawing.Point(0, 0);
