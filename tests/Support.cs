@@ -183,23 +183,21 @@ namespace Tests
         }
 
         /// <summary>
-        /// A label edit from start to end: false when the pane refuses it. Accepted, the tree
-        /// writes the label into Text unless the pane cancelled that; message boxes are answered.
+        /// A label edit in the tree's own edit box, from start to end: false when the pane refuses
+        /// to start it. Message boxes shown meanwhile are answered.
         /// </summary>
         public static bool Rename(TreeNode node, string label)
         {
-            bool allowed = false;
+            bool started = false;
             Support.Answering(DialogResult.OK, () =>
             {
-                NodeLabelEditEventArgs before = new NodeLabelEditEventArgs(node);
-                Raise(node.TreeView, "OnBeforeLabelEdit", before);
-                allowed = !before.CancelEdit;
-                if (!allowed) { return; }
-                NodeLabelEditEventArgs after = new NodeLabelEditEventArgs(node, label);
-                Raise(node.TreeView, "OnAfterLabelEdit", after);
-                if (!after.CancelEdit) { node.Text = label; }
+                node.BeginEdit();
+                started = node.IsEditing;
+                if (!started) { return; }
+                ((TextBox)typeof(TreeView).GetField("edit_text_box", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(node.TreeView)).Text = label;
+                node.EndEdit(false);
             });
-            return allowed;
+            return started;
         }
 
         public void Dispose()
