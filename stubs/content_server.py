@@ -8,7 +8,7 @@ seed.json beside it, and answers only the requests the libraries send.
 On first start it makes a self-signed certificate for localhost (cert.pem and key.pem, beside
 this file, kept out of git) and adds it to Mono's trust store with `cert-sync --user`.
 """
-import argparse, http.server, json, os, ssl, subprocess, sys
+import argparse, email.parser, email.policy, http.server, json, os, ssl, subprocess, sys
 from urllib.parse import parse_qs, urlsplit
 from xml.sax.saxutils import escape
 
@@ -87,6 +87,17 @@ class Store:
         self.templates[tid] = [int(f["template_type"]), f["template_name"], f["template"]]
         return str(tid) if f.get("return_tid") else ""
 
+    def upload(self, content_type, body):
+        """Answers upload.asp: each file of the multipart body becomes a new attachment."""
+        message = email.parser.BytesParser(policy=email.policy.HTTP).parsebytes(
+            b"Content-Type: " + content_type.encode() + b"\r\n\r\n" + body)
+        names = [os.path.basename(part.get_filename()) for part in message.iter_parts() if part.get_filename()]
+        if not names:
+            raise KeyError("file")
+        for name in names:
+            self.actions[self.next_id(self.actions)] = ["attachment", name]
+        return ""
+
 
 def to_xml(rows):
     # The root element comes first, with no declaration: the pane reads doc.ChildNodes.Item(0).
@@ -100,8 +111,11 @@ class Handler(http.server.BaseHTTPRequestHandler):
     def do_POST(self):
         url = urlsplit(self.path)
         body = self.rfile.read(int(self.headers.get("Content-Length", 0)))
-        form = {k: v[0] for k, v in parse_qs(body.decode(), keep_blank_values=True).items()}
-        if (form.get("username"), form.get("password")) != (self.server.user, self.server.password):
+        upload = url.path == "/ssv3/_ol/upload.asp"
+        # An upload carries the credentials in the query string, the other pages in the form.
+        form = {} if upload else {k: v[0] for k, v in parse_qs(body.decode(), keep_blank_values=True).items()}
+        given = {k: v[0] for k, v in parse_qs(url.query).items()} if upload else form
+        if (given.get("username"), given.get("password")) != (self.server.user, self.server.password):
             return self.reply(403, "wrong username or password")
         store = self.server.store
         try:
@@ -109,6 +123,8 @@ class Handler(http.server.BaseHTTPRequestHandler):
                 text = to_xml(store.getdata(form))
             elif url.path == "/ssv3/_gui/pop_save_template.asp":
                 text = store.save_template(form)
+            elif upload:
+                text = store.upload(self.headers.get("Content-Type", ""), body)
             else:
                 return self.reply(404, "no such page")
         except (KeyError, ValueError) as err:

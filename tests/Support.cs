@@ -58,10 +58,10 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs action, then the message loop until done() holds, and answers every message box
-        /// shown meanwhile as a user would; returns the boxes' texts.
+        /// Runs action and answers every message box it shows as a user would, waiting up to
+        /// seconds for a box that comes later; returns the boxes' texts.
         /// </summary>
-        public static List<string> Answering(DialogResult answer, Action action, Func<bool> done = null)
+        public static List<string> Answering(DialogResult answer, Action action, double seconds = 0.2)
         {
             List<string> texts = new List<string>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
@@ -77,7 +77,7 @@ namespace Tests
             try
             {
                 action();
-                Pump(done ?? (() => false), done == null ? 0.2 : 15);
+                Pump(() => texts.Count > 0, seconds);
             }
             finally { timer.Dispose(); }
             return texts;

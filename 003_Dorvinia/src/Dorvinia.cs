@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Web;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -73,5 +74,38 @@ namespace Dorvinia
     {
         [DispId(1)]
         bool UploadFile(string file, string url, int ParentHWND);
+    }
+
+    [ClassInterface(ClassInterfaceType.None)]
+    [Guid("a15c056e-8e54-43b7-80a4-2dd483a7b5fd")]
+    [ComSourceInterfaces(typeof(IUploadEvents))]
+    public class Upload : IUpload
+    {
+        public event UploadCompleteDelegate UploadComplete;
+
+        /// <summary>
+        /// Posts the file to url as a multipart file upload in the background and returns true once
+        /// it has started. Its end is reported through the caller's synchronization context:
+        /// UploadComplete, or the error in a message box owned by ParentHWND.
+        /// </summary>
+        public bool UploadFile(string file, string url, int ParentHWND) {
+            WinWrap owner = new WinWrap(new IntPtr(ParentHWND));
+            try {
+                WebClient wc = new WebClient();
+                wc.UploadFileCompleted += delegate(object sender, UploadFileCompletedEventArgs e) {
+                    wc.Dispose();
+                    if (e.Error != null) {
+                        System.Windows.Forms.MessageBox.Show(owner, e.Error.Message);
+                    } else if (UploadComplete != null) {
+                        UploadComplete();
+                    }
+                };
+                wc.UploadFileAsync(new Uri(url), "POST", file);
+                return true;
+            } catch (Exception exc) {
+                System.Windows.Forms.MessageBox.Show(owner, exc.Message);
+                return false;
+            }
+        }
     }
 }
