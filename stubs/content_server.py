@@ -6,9 +6,10 @@ seed.json beside it, and answers only the requests the libraries send.
     python3 stubs/content_server.py --port 8443 --user demo --password demo
 
 On first start it makes a self-signed certificate for localhost (cert.pem and key.pem, beside
-this file, kept out of git) and adds it to Mono's trust store with `cert-sync --user`.
+this file, kept out of git); on every start it makes it the one certificate of Mono's user trust
+store with `cert-sync --user`.
 """
-import argparse, email.parser, email.policy, http.server, json, os, ssl, subprocess, sys
+import argparse, email.parser, email.policy, http.server, json, os, ssl, subprocess, sys, time
 from urllib.parse import parse_qs, urlsplit
 from xml.sax.saxutils import escape
 
@@ -143,10 +144,14 @@ class Handler(http.server.BaseHTTPRequestHandler):
 def certificate():
     cert, key = os.path.join(HERE, "cert.pem"), os.path.join(HERE, "key.pem")
     if not os.path.exists(cert):
+        # Mono files a trusted certificate under its subject, so each one gets a subject of its own.
         subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "3650",
-                        "-subj", "/CN=localhost", "-addext", "subjectAltName=DNS:localhost,IP:127.0.0.1",
+                        "-subj", "/CN=localhost/O=stand-in %d" % time.time(),
+                        "-addext", "subjectAltName=DNS:localhost,IP:127.0.0.1",
                         "-keyout", key, "-out", cert], check=True, capture_output=True)
-        subprocess.run(["cert-sync", "--user", cert], check=True, capture_output=True)
+    # cert-sync --user leaves just this certificate in Mono's user store; it runs on every start
+    # since another checkout's stand-in may have put its own there.
+    subprocess.run(["cert-sync", "--user", cert], check=True, capture_output=True)
     return cert, key
 
 

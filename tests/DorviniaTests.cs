@@ -36,8 +36,9 @@ namespace Tests
                 Dorvinia.Upload upload = new Dorvinia.Upload();
                 bool complete = false;
                 upload.UploadComplete += () => complete = true;
-                Assert.True(upload.UploadFile(file, "https://" + server.Host + "/ssv3/_ol/upload.asp?username=demo&password=demo", owner.Handle.ToInt32()));
-                Assert.True(Support.Pump(() => complete, 15));
+                Assert.Empty(Support.Answering(DialogResult.OK, () =>
+                    Assert.True(upload.UploadFile(file, "https://" + server.Host + "/ssv3/_ol/upload.asp?username=demo&password=demo", owner.Handle.ToInt32())), 15, () => complete));
+                Assert.True(complete);
                 using (PaneHost host = new PaneHost(server.Host))
                 {
                     Assert.EndsWith("|readme.txt:8|report.pdf:22", PaneHost.Shown(PaneHost.Expand(host.Content, "Attachments")));

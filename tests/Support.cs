@@ -59,9 +59,9 @@ namespace Tests
 
         /// <summary>
         /// Runs action and answers every message box it shows as a user would, waiting up to
-        /// seconds for a box that comes later; returns the boxes' texts.
+        /// seconds for a box that comes later, or until done() holds; returns the boxes' texts.
         /// </summary>
-        public static List<string> Answering(DialogResult answer, Action action, double seconds = 0.2)
+        public static List<string> Answering(DialogResult answer, Action action, double seconds = 0.2, Func<bool> done = null)
         {
             List<string> texts = new List<string>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
@@ -77,7 +77,7 @@ namespace Tests
             try
             {
                 action();
-                Pump(() => texts.Count > 0, seconds);
+                Pump(() => texts.Count > 0 || (done != null && done()), seconds);
             }
             finally { timer.Dispose(); }
             return texts;
