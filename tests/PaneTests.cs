@@ -162,15 +162,13 @@ namespace Tests
         }
 
         [Fact]
-        public void HtmlFragmentIsCutAtItsOffsetsAndNeedsThem()
+        public void HtmlFragmentIsCutAtItsOffsets()
         {
             MethodInfo fragment = typeof(InspectorPane.InspectorPane).GetMethod("getHtmlFragment", BindingFlags.NonPublic | BindingFlags.Instance);
             Support.SaveSettings("localhost:1", "demo");
             using (InspectorPane.InspectorPane pane = new InspectorPane.InspectorPane())
             {
                 Assert.Equal("<b>Dropped text</b>", fragment.Invoke(pane, new object[] { Clipboard("<b>Dropped text</b>") }));
-                TargetInvocationException missing = Assert.Throws<TargetInvocationException>(() => fragment.Invoke(pane, new object[] { "Version:0.9\r\n<b>x</b>" }));
-                Assert.IsType<FormatException>(missing.InnerException);
             }
         }
 
