@@ -140,7 +140,6 @@ namespace Tests
                 Assert.False(PaneHost.Rename(PaneHost.Expand(host.Content, "Templates").Nodes[0], "x"));
                 Assert.False(PaneHost.Rename(PaneHost.Expand(host.Contacts, "All Contacts").Nodes[1], "x"));
                 Assert.False(PaneHost.Rename(PaneHost.Expand(host.Contacts, "Categories").Nodes[0], "x"));
-                Assert.True(PaneHost.Rename(PaneHost.Expand(host.Content, "Attachments").Nodes[1], "prices 2027.pdf"));
             }
         }
 

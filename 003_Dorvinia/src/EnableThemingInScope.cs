@@ -21,27 +21,21 @@ namespace Dorvinia
         private static IntPtr hActCtx = IntPtr.Zero;
         private IntPtr cookie = IntPtr.Zero;
 
-        public EnableThemingInScope(bool enable)
-        {
-            if (enable && Environment.OSVersion.Platform == PlatformID.Win32NT && EnsureActivationContext())
-            {
+        public EnableThemingInScope(bool enable) {
+            if (enable && Environment.OSVersion.Platform == PlatformID.Win32NT && EnsureActivationContext()) {
                 if (!ActivateActCtx(hActCtx, out cookie)) { cookie = IntPtr.Zero; }
             }
         }
 
-        public void Dispose()
-        {
-            if (cookie != IntPtr.Zero)
-            {
+        public void Dispose() {
+            if (cookie != IntPtr.Zero) {
                 DeactivateActCtx(0, cookie);
                 cookie = IntPtr.Zero;
             }
         }
 
-        private static bool EnsureActivationContext()
-        {
-            if (hActCtx == IntPtr.Zero)
-            {
+        private static bool EnsureActivationContext() {
+            if (hActCtx == IntPtr.Zero) {
                 string file = Path.Combine(Path.GetTempPath(), "Dorvinia.CommonControls6.manifest");
                 File.WriteAllText(file, Manifest);
                 ACTCTX context = new ACTCTX();
