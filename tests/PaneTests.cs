@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -17,6 +18,8 @@ namespace Tests
                 Assert.Equal(new[] { "Templates", "Paragraphs", "Links", "Attachments", "Graphics" }, host.Content.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.All(host.Contacts.Nodes.Cast<TreeNode>().Concat(host.Content.Nodes.Cast<TreeNode>()),
                     root => Assert.Equal("[ Add New ]", root.Nodes.Cast<TreeNode>().Single().Text));
+                // The content tree fills the table's second row, under its 20-pixel header.
+                Assert.True(host.Content.Top >= 20 && host.Content.Height > 20);
             }
         }
 
@@ -95,6 +98,10 @@ namespace Tests
                         Support.Answering(DialogResult.Yes, () => PaneHost.KeyUp(node, Keys.Delete));
                         Assert.Null(node.TreeView);
                     }
+                    // The placeholder is no item: Delete asks nothing and it stays.
+                    TreeNode addNew = host.Content.Nodes[0].Nodes[0];
+                    Assert.Empty(Support.Answering(DialogResult.Yes, () => PaneHost.KeyUp(addNew, Keys.Delete)));
+                    Assert.NotNull(addNew.TreeView);
                 }
                 using (PaneHost host = new PaneHost(server.Host))
                 {
@@ -104,6 +111,21 @@ namespace Tests
                     Assert.Equal("[ Add New ]:27|Newsletter [4]:15", PaneHost.Shown(PaneHost.Expand(host.Contacts, "Mailing Lists")));
                     Assert.DoesNotContain("frank@example.com", PaneHost.Shown(PaneHost.Expand(host.Contacts, "All Contacts")));
                 }
+            }
+        }
+
+        [Fact]
+        public void DeleteOrDropWithTheServerGoneShowsTheErrorAndKeepsTheTree()
+        {
+            StubServer server = new StubServer();
+            using (PaneHost host = new PaneHost(server.Host))
+            {
+                TreeNode welcome = PaneHost.Expand(host.Content, "Templates").Nodes[1];
+                server.Dispose();
+                Assert.Equal(2, Support.Answering(DialogResult.Yes, () => PaneHost.KeyUp(welcome, Keys.Delete)).Count);
+                Assert.NotNull(welcome.TreeView);
+                DataObject data = new DataObject(DataFormats.Html, Clipboard("<b>Dropped text</b>"));
+                Assert.Single(Support.Answering(DialogResult.OK, () => PaneHost.Raise(host.Content, "OnDragDrop", new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy))));
             }
         }
 
@@ -168,6 +190,8 @@ namespace Tests
             using (InspectorPane.InspectorPane pane = new InspectorPane.InspectorPane())
             {
                 Assert.Equal("<b>Dropped text</b>", fragment.Invoke(pane, new object[] { Clipboard("<b>Dropped text</b>") }));
+                // The offsets count UTF-8 bytes, not characters.
+                Assert.Equal("<p>Grüße, café</p>", fragment.Invoke(pane, new object[] { Clipboard("<p>Grüße, café</p>") }));
             }
         }
 
@@ -195,7 +219,7 @@ namespace Tests
             const string header = "Version:0.9\r\nStartFragment:{0:D10}\r\nEndFragment:{1:D10}\r\n";
             string before = "<html><body><!--StartFragment-->";
             int start = string.Format(header, 0, 0).Length + before.Length;
-            return string.Format(header, start, start + fragment.Length) + before + fragment + "<!--EndFragment--></body></html>";
+            return string.Format(header, start, start + Encoding.UTF8.GetByteCount(fragment)) + before + fragment + "<!--EndFragment--></body></html>";
         }
     }
 }

@@ -203,7 +203,7 @@ namespace InspectorPane
             this.tableLayoutPanelBottom.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanelBottom.Location = new System.Drawing.Point(0, 0);
             this.tableLayoutPanelBottom.Name = "tableLayoutPanelBottom";
-            this.tableLayoutPanelBottom.RowCount = 1;
+            this.tableLayoutPanelBottom.RowCount = 2;
             this.tableLayoutPanelBottom.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
             this.tableLayoutPanelBottom.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanelBottom.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));

@@ -126,10 +126,11 @@ namespace InspectorPane
             {
                 if (!t.SelectedNode.IsEditing)
                 {
-                    if (t.SelectedNode.Nodes.Count == 0)
+                    if (t.SelectedNode.Nodes.Count == 0 && t.SelectedNode.Tag != null && t.SelectedNode.Level > 0 && t.SelectedNode.Parent.Text != "Categories")
                     {
-                        // Key code 46 is Keys.Delete. Only a leaf that is not being edited can be
-                        // deleted, so group nodes with loaded children are never sent.
+                        // Key code 46 is Keys.Delete. Only an item leaf that is not being edited can
+                        // be deleted, so group nodes with loaded children, roots, categories and the
+                        // "[ Add New ]" placeholders, whose Tag is null, are never sent.
                         if ((Convert.ToInt32(e.KeyCode) == 46) && (DialogResult.Yes == MessageBox.Show("Are you sure you want to delete \"" + t.SelectedNode.Text + "\"", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning)))
                         {
                             WebClient wc = new WebClient();
@@ -166,11 +167,15 @@ namespace InspectorPane
                                 vals.Add("c_id", t.SelectedNode.Tag.ToString());
                             }
 
-                            // UploadValues blocks until the server answers. If it throws, the node
-                            // below is not removed.
-                            wc.UploadValues(new Uri("https://" + Host + "/ssv3/_ol/ws_getdata.asp"), "POST", vals);
+                            // UploadValues blocks until the server answers. If it throws, the error is
+                            // shown and the node below is not removed.
+                            try
+                            {
+                                wc.UploadValues(new Uri("https://" + Host + "/ssv3/_ol/ws_getdata.asp"), "POST", vals);
+                            }
+                            catch (Exception err) { MessageBox.Show(err.Message); return; }
+                            finally { wc.Dispose(); }
                             
-                            wc.Dispose();
                             wc = null;
                             t.SelectedNode.Remove();
                         }
@@ -188,10 +193,10 @@ namespace InspectorPane
         {
             try
             {
-                // A root or a node with children is never renamed. Cancelling does not leave the
-                // method, so the later tests still run. In the next test & binds tighter than |,
-                // so it reads: parent is none of the six groups, or the node is the placeholder.
-                if (e.Node.Nodes.Count > 0 | e.Node.Level == 0) { e.CancelEdit = true; }
+                // A root or a node with children is never renamed, and a root has no Parent for the
+                // later tests. In the next test & binds tighter than |, so it reads: parent is none
+                // of the six groups, or the node is the placeholder.
+                if (e.Node.Nodes.Count > 0 | e.Node.Level == 0) { e.CancelEdit = true; return; }
 
                 //can only rename lowest-level templates, links, attachments, images, mailing lists
                 if ((e.Node.Parent.Text != "Paragraphs") &
@@ -335,9 +340,13 @@ namespace InspectorPane
                 vals.Add("template", htmlFromClipboard);
                 vals.Add("username", uname);
                 vals.Add("password", pword);
-                wc.UploadValues(new Uri("https://" + Host + "/ssv3/_gui/pop_save_template.asp"), "POST", vals);
+                try
+                {
+                    wc.UploadValues(new Uri("https://" + Host + "/ssv3/_gui/pop_save_template.asp"), "POST", vals);
+                }
+                catch (Exception err) { MessageBox.Show(err.Message); return; }
+                finally { wc.Dispose(); }
                 
-                wc.Dispose();
                 wc = null;
                 for (int i = 0; i < treeContent.Nodes.Count; i++)
                 {
@@ -378,9 +387,9 @@ namespace InspectorPane
         }
         /// <summary>
         /// The HTML clipboard format starts with a header whose StartFragment and EndFragment lines
-        /// give offsets of the copied fragment, used here as character indices. Example:
-        /// StartFragment:0000000150 and EndFragment:0000000200 return the 50 characters from index
-        /// 150. A missing line leaves the group empty and int.Parse throws FormatException.
+        /// give offsets of the copied fragment in bytes of its UTF-8 form. Example:
+        /// StartFragment:0000000150 and EndFragment:0000000200 return the 50 bytes from offset 150,
+        /// decoded. A missing line leaves the group empty and int.Parse throws FormatException.
         /// </summary>
         private string getHtmlFragment(string clipboardHtml)
         {
@@ -388,7 +397,8 @@ namespace InspectorPane
                             "^StartFragment:(\\d+)", System.Text.RegularExpressions.RegexOptions.Multiline).Groups[1].Value);
             int end = int.Parse(System.Text.RegularExpressions.Regex.Match(clipboardHtml,
                             "^EndFragment:(\\d+)", System.Text.RegularExpressions.RegexOptions.Multiline).Groups[1].Value);
-            return clipboardHtml.Substring(start, end - start);
+            byte[] bytes = Encoding.UTF8.GetBytes(clipboardHtml);
+            return Encoding.UTF8.GetString(bytes, start, end - start);
         }
 
         /// <summary>
@@ -429,7 +439,7 @@ namespace InspectorPane
                     e.Node.Tag = e.Node.Text;
                 }
             }
-            catch (Exception err) { MessageBox.Show(err.Message); }
+            catch (Exception err) { this.Cursor = Cursors.Default; MessageBox.Show(err.Message); }
         }
 
         private void treeContacts_BeforeExpand(object sender, TreeViewCancelEventArgs e)
@@ -466,7 +476,7 @@ namespace InspectorPane
                     e.Node.Tag = e.Node.Text;
                 }
             }
-            catch (Exception err) { MessageBox.Show(err.Message); }
+            catch (Exception err) { this.Cursor = Cursors.Default; MessageBox.Show(err.Message); }
         }
 
         /// <summary>
