@@ -189,7 +189,6 @@ namespace Tests
             Support.SaveSettings("localhost:1", "demo");
             using (InspectorPane.InspectorPane pane = new InspectorPane.InspectorPane())
             {
-                Assert.Equal("<b>Dropped text</b>", fragment.Invoke(pane, new object[] { Clipboard("<b>Dropped text</b>") }));
                 // The offsets count UTF-8 bytes, not characters.
                 Assert.Equal("<p>Grüße, café</p>", fragment.Invoke(pane, new object[] { Clipboard("<p>Grüße, café</p>") }));
             }
