@@ -37,7 +37,7 @@ namespace InspectorPane
             /// WM_SETTEXT receives a pointer to that ANSI copy.
             /// </summary>
             [DllImport("user32.dll", EntryPoint = "SendMessageA", CharSet = CharSet.Ansi)]
-            public static extern int SendMessageSetText(int _WindowHandler, int _WM_USER, int wParam,
+            public static extern int SendMessageSetText(int hWnd, int Msg, int wParam,
                 [In] string windowText);
         }
         const int TV_FIRST = 0x1100;
@@ -219,8 +219,8 @@ namespace InspectorPane
                     string list_name = e.Node.Text.Replace(list_count, "");
                     // The tree has already opened its edit box with the full text. This swaps in
                     // the bare name so the count is not part of the edit.
-                    int treeHandle = Win32.SendMessage(treeContacts.Handle.ToInt32(), TVM_GETEDITCONTROL, 0, 0);
-                    Win32.SendMessageSetText(treeHandle, Win32.WM_SETTEXT, 0, list_name);
+                    int editHandle = Win32.SendMessage(treeContacts.Handle.ToInt32(), TVM_GETEDITCONTROL, 0, 0);
+                    Win32.SendMessageSetText(editHandle, Win32.WM_SETTEXT, 0, list_name);
                 }
             }
             catch (Exception err) { MessageBox.Show(err.Message); }
@@ -559,7 +559,7 @@ namespace InspectorPane
                     { //catches an empty xml file where the root returns as a child (!)
                         if (node.Text == "Categories" & i == 0) { node.Nodes.Clear(); }
 
-                        int c;
+                        int imageIndex;
                         TreeNode newNode;
                         if (dataFromSS.Item(i).ChildNodes.Count > 2)
                         { //contains contact count in list children
@@ -572,15 +572,15 @@ namespace InspectorPane
                                 // Example: a third value of 3 gives image index 18 in imlContacts.
                                 // It must be numeric, or Convert throws and the catch stops the
                                 // loop.
-                                c = Convert.ToInt32(dataFromSS.Item(i).ChildNodes.Item(2).InnerText) + 15;
-                                newNode = node.Nodes.Add("", dataFromSS.Item(i).ChildNodes.Item(1).InnerText, c, c);
+                                imageIndex = Convert.ToInt32(dataFromSS.Item(i).ChildNodes.Item(2).InnerText) + 15;
+                                newNode = node.Nodes.Add("", dataFromSS.Item(i).ChildNodes.Item(1).InnerText, imageIndex, imageIndex);
                             }
                         }
                         else if (node.Text == "Categories")
                         {
                             // Category nodes use their own id as image index.
-                            c = Convert.ToInt32(dataFromSS.Item(i).ChildNodes.Item(0).InnerText);
-                            newNode = node.Nodes.Add("", dataFromSS.Item(i).ChildNodes.Item(1).InnerText, c, c);
+                            imageIndex = Convert.ToInt32(dataFromSS.Item(i).ChildNodes.Item(0).InnerText);
+                            newNode = node.Nodes.Add("", dataFromSS.Item(i).ChildNodes.Item(1).InnerText, imageIndex, imageIndex);
                         }
                         else
                         { //no count
@@ -646,13 +646,13 @@ namespace InspectorPane
             // Make the request
             WebResponse resp = wr.GetResponse();
             Stream istrm = resp.GetResponseStream();
-            StreamReader sw = new StreamReader(istrm);
+            StreamReader reader = new StreamReader(istrm);
 
             XmlDocument doc = new XmlDocument();
             // A null XmlResolver keeps LoadXml from fetching external DTDs or entities named in
             // the response.
             doc.XmlResolver = null;
-            doc.LoadXml(sw.ReadToEnd());
+            doc.LoadXml(reader.ReadToEnd());
 
             resp.Close();
             resp = null;
@@ -663,8 +663,8 @@ namespace InspectorPane
             doc = null;
             istrm.Close();
             istrm = null;
-            sw.Close();
-            sw = null;
+            reader.Close();
+            reader = null;
             os = null;
             wr = null;
             return xn;
