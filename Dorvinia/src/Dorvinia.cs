@@ -40,16 +40,14 @@ namespace Dorvinia
     public class MessageBox : IBox
     {
         public int Show(int hwnd, string txt, string caption, int buttons, int icon, int default_button) {
-            int result;
             // Theming is enabled only for the duration of the call, so the box picks up visual
             // styles even when the host process has none.
             using (new EnableThemingInScope(true)) {
                 // The integer arguments are cast straight to the WinForms enums, so the caller
                 // must pass WinForms enum values; the returned DialogResult is likewise passed
                 // back as its integer value.
-                result = (int)System.Windows.Forms.MessageBox.Show(new WinWrap(new IntPtr(hwnd)), txt, caption, (MessageBoxButtons)buttons, (MessageBoxIcon)icon, (MessageBoxDefaultButton)default_button);
+                return (int)System.Windows.Forms.MessageBox.Show(new WinWrap(new IntPtr(hwnd)), txt, caption, (MessageBoxButtons)buttons, (MessageBoxIcon)icon, (MessageBoxDefaultButton)default_button);
             } 
-            return result;
         }
     }
 

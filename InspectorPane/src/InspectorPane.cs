@@ -128,10 +128,10 @@ namespace InspectorPane
                 {
                     if (t.SelectedNode.Nodes.Count == 0 && t.SelectedNode.Tag != null && t.SelectedNode.Level > 0 && t.SelectedNode.Parent.Text != "Categories")
                     {
-                        // Key code 46 is Keys.Delete. Only an item leaf that is not being edited can
-                        // be deleted, so group nodes with loaded children, roots, categories and the
-                        // "[ Add New ]" placeholders, whose Tag is null, are never sent.
-                        if ((Convert.ToInt32(e.KeyCode) == 46) && (DialogResult.Yes == MessageBox.Show("Are you sure you want to delete \"" + t.SelectedNode.Text + "\"", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning)))
+                        // Only an item leaf that is not being edited can be deleted, so group nodes
+                        // with loaded children, roots, categories and the "[ Add New ]" placeholders,
+                        // whose Tag is null, are never sent.
+                        if ((e.KeyCode == Keys.Delete) && (DialogResult.Yes == MessageBox.Show("Are you sure you want to delete \"" + t.SelectedNode.Text + "\"", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning)))
                         {
                             WebClient wc = new WebClient();
                             NameValueCollection vals = new NameValueCollection();
@@ -257,12 +257,11 @@ namespace InspectorPane
                     }
                     else if (e.Node.Parent.Text == "Mailing Lists")
                     { //treat renaming mailing lists slightly different because of the count
-                        string list_new_name = e.Label;
                         // Cancelling keeps the tree from writing the bare label into Text. Text is
                         // set here instead, with the saved count: "News" plus " [42]" gives "News
                         // [42]". The request still sends only e.Label.
                         e.CancelEdit = true;
-                        e.Node.Text = list_new_name + list_count;
+                        e.Node.Text = e.Label + list_count;
 
                         req = (HttpWebRequest)WebRequest.Create("https://" + Host + "/ssv3/_ol/ws_getdata.asp");
                         reqString = "list_type=update_list_name&l_id=" + e.Node.Tag + "&l_name=" + HttpUtility.UrlEncode(e.Label) + "&username=" + HttpUtility.UrlEncode(uname) + "&password=" + HttpUtility.UrlEncode(pword);
@@ -280,10 +279,9 @@ namespace InspectorPane
                     // stream and the response.
                     req.Timeout = 10000;
 
-                    byte[] bytes = null;
                     // ContentLength must equal the bytes written. Free text is URL-encoded and the
                     // Tag is a numeric id, so ASCII carries the whole body.
-                    bytes = System.Text.Encoding.ASCII.GetBytes(reqString);
+                    byte[] bytes = System.Text.Encoding.ASCII.GetBytes(reqString);
                     req.ContentLength = bytes.Length;
                     req.AllowAutoRedirect = true;
                     // A fresh CookieContainer per request keeps no session between calls. Each
@@ -358,8 +356,7 @@ namespace InspectorPane
                         // new paragraph.
                         treeContent.Nodes[i].Collapse();
                         treeContent.Nodes[i].Nodes.Clear();
-                        TreeNode AddNewNode;
-                        AddNewNode = treeContent.Nodes[i].Nodes.Add("", "[ Add New ]", 4, 4);
+                        TreeNode AddNewNode = treeContent.Nodes[i].Nodes.Add("", "[ Add New ]", 4, 4);
                         AddNewNode.ForeColor = Color.Blue;
                         AddNewNode.NodeFont = new Font("Tahoma", 8, FontStyle.Underline | FontStyle.Bold);
                         AddNewNode = null;
@@ -614,8 +611,7 @@ namespace InspectorPane
             TreeNode parentNode = t.Nodes.Add("", Caption, Icon, Icon);
             parentNode.Tag = "";
 
-            TreeNode AddNewNode;
-            AddNewNode = parentNode.Nodes.Add("", "[ Add New ]", SubIcon, SubIcon);
+            TreeNode AddNewNode = parentNode.Nodes.Add("", "[ Add New ]", SubIcon, SubIcon);
             AddNewNode.ForeColor = Color.Blue;
             AddNewNode.NodeFont = new Font("Tahoma", 8, FontStyle.Underline);
             AddNewNode = null;
@@ -634,8 +630,7 @@ namespace InspectorPane
             wr.Method = "POST";
             wr.Timeout = 10000;
 
-            byte[] bytes = null;
-            bytes = System.Text.Encoding.ASCII.GetBytes(req);
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(req);
             wr.ContentLength = bytes.Length;
             wr.AllowAutoRedirect = true;
             wr.CookieContainer = new CookieContainer();
@@ -675,8 +670,7 @@ namespace InspectorPane
         /// </summary>
         private void treeContent_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            Point ClickPoint = new Point(e.X, e.Y);
-            TreeNode node = treeContent.HitTest(ClickPoint).Node;
+            TreeNode node = treeContent.HitTest(e.Location).Node;
 
             if (node == null) { return; }
             if (node.Nodes.Count == 0)
@@ -756,8 +750,7 @@ namespace InspectorPane
         {
             try
             {
-                Point ClickPoint = new Point(e.X, e.Y);
-                TreeNode node = treeContacts.HitTest(ClickPoint).Node;
+                TreeNode node = treeContacts.HitTest(e.Location).Node;
                 if (node == null) { return; }
                 if (node.Nodes.Count == 0)
                 {
